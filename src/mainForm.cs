@@ -355,6 +355,7 @@ namespace PodcastPlayer
 			theToolStripStatusLabel.Name = "theToolStripStatusLabel";
 			theToolStripStatusLabel.Size = new Size(0, 17);
 			// theStatusStrip
+			theStatusStrip.AutoSize = false;
 			theStatusStrip.Items.AddRange(new ToolStripItem[] { theToolStripStatusLabel });
 			theStatusStrip.Location = new Point(0, 251);
 			theStatusStrip.Name = "theStatusStrip";
