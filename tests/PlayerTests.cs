@@ -256,9 +256,10 @@ namespace PodcastPlayer.Tests
 			Wait(2000);
 			Assert.True(Seconds >= 4, Status);
 
+			// Back where the trial began (1.2 s), then at normal speed.
 			Leave("speedCheckBox");
-			Wait(700);
-			Assert.True(Seconds <= 2, Status);
+			Wait(2000);
+			Assert.InRange(Seconds, 2, 3);
 		}
 
 		[Fact]
@@ -280,6 +281,13 @@ namespace PodcastPlayer.Tests
 			int before = Seconds;
 			Wait(3000);
 			Assert.InRange(Seconds - before, 2, 4);
+
+			// Unchecked, leaving the button does not return to where the trial began.
+			Enter("speedCheckBox");
+			Click("speedCheckBox");
+			Leave("speedCheckBox");
+			Wait(700);
+			Assert.True(Seconds >= 5, Status);
 		}
 
 		[Fact]
@@ -392,11 +400,12 @@ namespace PodcastPlayer.Tests
 			NumericUpDown repeat = Find<NumericUpDown>("repeatNumericUpDown");
 			repeat.Value = 7;
 			Raise(repeat, "OnValidated", EventArgs.Empty);
+			settings.Reload();
+			Assert.Equal(7, repeat.Value);
 			NumericUpDown speed = Find<NumericUpDown>("speedNumericUpDown");
 			speed.Value = 0.8M;
 			Raise(speed, "OnValidated", EventArgs.Empty);
 			settings.Reload();
-			Assert.Equal(7, repeat.Value);
 			Assert.Equal(0.8M, speed.Value);
 
 			Raise(FindIn<CheckBox>(OpenSettings(), "jumpCheckBox"), "OnClick", EventArgs.Empty);
