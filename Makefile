@@ -1,6 +1,6 @@
 # The MCI window stand-in (stubs/), the program and its tests; run under Mono with the stand-in.
 STUBS = $(CURDIR)/stubs/build
-XUNIT = $(HOME)/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+XUNIT = $(or $(NUGET_PACKAGES),$(HOME)/.nuget/packages)/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 DISPLAYED = $(if $(DISPLAY),,xvfb-run -a)
 
 build:
