@@ -77,14 +77,10 @@ namespace PodcastPlayer.Tests
 			control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
 		}
 
-		T Find<T>(string name) where T : Control
+		// A control of the main window, or of the window given.
+		T Find<T>(string name, Form window = null) where T : Control
 		{
-			return (T)form.Controls.Find(name, true)[0];
-		}
-
-		T FindIn<T>(Form owner, string name) where T : Control
-		{
-			return (T)owner.Controls.Find(name, true)[0];
+			return (T)(window ?? form).Controls.Find(name, true)[0];
 		}
 
 		DragEventArgs Drag(IDataObject data)
@@ -337,18 +333,18 @@ namespace PodcastPlayer.Tests
 		public void Settings_TogglesActAtOnceAndOkSavesThem()
 		{
 			Form settingsWindow = OpenSettings();
-			Raise(FindIn<CheckBox>(settingsWindow, "repeatCheckBox"), "OnClick", EventArgs.Empty);
+			Raise(Find<CheckBox>("repeatCheckBox", settingsWindow), "OnClick", EventArgs.Empty);
 			Assert.False(Find<GroupBox>("repeatGroupBox").Visible);
 			Assert.True(form.TopMost);
 			Raise(form, "OnDeactivate", EventArgs.Empty);
 			Assert.Equal(0.8, form.Opacity, 2);
 			Raise(form, "OnActivated", EventArgs.Empty);
-			Raise(FindIn<CheckBox>(settingsWindow, "topCheckBox"), "OnClick", EventArgs.Empty);
+			Raise(Find<CheckBox>("topCheckBox", settingsWindow), "OnClick", EventArgs.Empty);
 			Assert.False(form.TopMost);
 			Raise(form, "OnDeactivate", EventArgs.Empty);
 			Assert.Equal(1, form.Opacity, 2);
 
-			FindIn<Button>(settingsWindow, "okButton").PerformClick();
+			Find<Button>("okButton", settingsWindow).PerformClick();
 			Assert.False(settingsWindow.Visible);
 			settings.Reload();
 			Assert.False(Find<GroupBox>("repeatGroupBox").Visible);
@@ -359,11 +355,11 @@ namespace PodcastPlayer.Tests
 		public void Settings_CancelDiscardsAToggleInBothWindows()
 		{
 			Form settingsWindow = OpenSettings();
-			CheckBox speedToggle = FindIn<CheckBox>(settingsWindow, "speedCheckBox");
+			CheckBox speedToggle = Find<CheckBox>("speedCheckBox", settingsWindow);
 			Raise(speedToggle, "OnClick", EventArgs.Empty);
 			Assert.False(Find<GroupBox>("speedGroupBox").Visible);
 
-			FindIn<Button>(settingsWindow, "cancelButton").PerformClick();
+			Find<Button>("cancelButton", settingsWindow).PerformClick();
 			Assert.False(settingsWindow.Visible);
 			Assert.True(Find<GroupBox>("speedGroupBox").Visible);
 			Assert.True(speedToggle.Checked);
@@ -408,7 +404,7 @@ namespace PodcastPlayer.Tests
 			settings.Reload();
 			Assert.Equal(0.8M, speed.Value);
 
-			Raise(FindIn<CheckBox>(OpenSettings(), "jumpCheckBox"), "OnClick", EventArgs.Empty);
+			Raise(Find<CheckBox>("jumpCheckBox", OpenSettings()), "OnClick", EventArgs.Empty);
 			form.Close();
 			settings.Reload();
 			form = Start();
