@@ -523,7 +523,7 @@ namespace PodcastPlayer
 		DateTime seconds2DateTime(decimal Seconds)
 		{
 			// 変換
-			return new DateTime((long)(Seconds * 10000000) + jumpDateTimePicker.MinDate.Ticks);
+			return new DateTime((long)(Seconds * TimeSpan.TicksPerSecond) + jumpDateTimePicker.MinDate.Ticks);
 		}
 		void mainForm_DragEnter(object sender, DragEventArgs e)
 		{
