@@ -503,7 +503,7 @@ namespace PodcastPlayer
 			// The seconds are clamped to the range 0 to statusLength, then sent as whole
 			// milliseconds. For example, 12.3456 becomes "seek to 12345". Seeking stops playback
 			// in MCI, so play is sent again.
-			mciSend("seek to " + ((long)(Seconds * 1000)).ToString().Trim());
+			mciSend("seek to " + ((long)(Seconds * 1000)).ToString());
 			mciSend("play");
 		}
 		void setSpeed(decimal Speed)
@@ -513,7 +513,7 @@ namespace PodcastPlayer
 			{
 				return;
 			}
-			mciSend("set speed " + ((long)(Speed * 1000)).ToString().Trim());
+			mciSend("set speed " + ((long)(Speed * 1000)).ToString());
 		}
 		decimal dateTime2Seconds(DateTime Hms)
 		{
