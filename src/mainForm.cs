@@ -634,7 +634,7 @@ namespace PodcastPlayer
 		}
 		void pardonButton_Click(object sender, EventArgs e)
 		{
-			// 大目に見るボタンをクリックしたとき
+			// 聞き返すボタンをクリックしたとき
 			seekTo(statusPosition() - repeatNumericUpDown.Value);
 		}
 		void loopLabel_MouseEnter(object sender, EventArgs e)
